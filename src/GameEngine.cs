@@ -135,6 +135,7 @@ public class GameEngine : MonoBehaviour
 
     public void UpdateMap()
     {
+        if (Time.timeScale == 0) return;
         foreach (Unit u in map.Units)
         {
             bool FoundaEnemy = false;
