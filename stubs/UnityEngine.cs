@@ -48,7 +48,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            foreach (Component component in components.ToArray())
+            foreach (Component component in components)
             {
                 MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 method?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, null, null);
