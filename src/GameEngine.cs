@@ -46,12 +46,12 @@ public class GameEngine : MonoBehaviour
                 MeleeUnit M = (MeleeUnit)u;
                 if(M.Symbol == "M")
                 {
-                    if(M.Faction == 1)
+                    if(!M.IsDead() && M.Faction == 1)
                     {
                         GameObject myUnit = Instantiate(blueMelee, new Vector2(M.XPos,M.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
                     }
-                    else
+                    else if(!M.IsDead())
                     {
                         GameObject myUnit = Instantiate(orangeMelee, new Vector2(M.XPos, M.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
@@ -69,12 +69,12 @@ public class GameEngine : MonoBehaviour
                 RangedUnit R = (RangedUnit)u;
                 if(R.Symbol == "R")
                 {
-                    if(R.Faction == 1)
+                    if(!R.IsDead() && R.Faction == 1)
                     {
                         GameObject myUnit = Instantiate(blueRange, new Vector2(R.XPos, R.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
                     }
-                    else
+                    else if(!R.IsDead())
                     {
                         GameObject myUnit = Instantiate(orangeRange, new Vector2(R.XPos, R.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
@@ -92,12 +92,12 @@ public class GameEngine : MonoBehaviour
                 lich A = (lich)u;
                 if(A.Symbol == "A")
                 {
-                    if(A.Faction == 1)
+                    if(!A.IsDead() && A.Faction == 1)
                     {
                         GameObject myUnit = Instantiate(BlueLich, new Vector2(A.XPos, A.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
                     }
-                    else
+                    else if(!A.IsDead())
                     {
                         GameObject myUnit = Instantiate(OrangeLich, new Vector2(A.XPos, A.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
@@ -115,7 +115,7 @@ public class GameEngine : MonoBehaviour
                 Rogue V = (Rogue)u;
                 if(V.Symbol == "V")
                 {
-                    if(V.Faction == 1)
+                    if(!V.IsDead() && V.Faction == 1)
                     {
                         GameObject myUnit = Instantiate(RogueUnit, new Vector2(V.XPos, V.YPos), Quaternion.identity);
                         myUnit.transform.parent = this.transform;
@@ -151,11 +151,11 @@ public class GameEngine : MonoBehaviour
                             u.Combat(other);
                             FoundaEnemy = true;
                         }
-                        if (!FoundaEnemy)
-                        {
-                            Unit close = u.Closest(map.Units);
-                            M.Move(M.DirectionTo(close));
-                        }
+                    }
+                    if (!FoundaEnemy)
+                    {
+                        Unit close = u.Closest(map.Units);
+                        M.Move(M.DirectionTo(close));
                     }
                     //This is in an attempt to try and fix the "bug" where they just stand still
                     if (M.Health < 101)
@@ -203,11 +203,11 @@ public class GameEngine : MonoBehaviour
                             u.Combat(other);
                             FoundaEnemy = true;
                         }
-                        if (!FoundaEnemy)
-                        {
-                            Unit close = u.Closest(map.Units);
-                            R.Move(R.DirectionTo(close));
-                        }
+                    }
+                    if (!FoundaEnemy)
+                    {
+                        Unit close = u.Closest(map.Units);
+                        R.Move(R.DirectionTo(close));
                     }
                     //This is in an attempt to try and fix the "bug" where they just stand still
                     if (R.Health < 101)
@@ -255,11 +255,11 @@ public class GameEngine : MonoBehaviour
                             u.Combat(other);
                             FoundaEnemy = true;
                         }
-                        if (!FoundaEnemy)
-                        {
-                            Unit close = u.Closest(map.Units);
-                            R.Move(R.DirectionTo(close));
-                        }
+                    }
+                    if (!FoundaEnemy)
+                    {
+                        Unit close = u.Closest(map.Units);
+                        R.Move(R.DirectionTo(close));
                     }
                     //This is in an attempt to try and fix the "bug" where they just stand still
                     if (R.Health < 101)
@@ -307,11 +307,11 @@ public class GameEngine : MonoBehaviour
                             u.Combat(other);
                             FoundaEnemy = true;
                         }
-                        if (!FoundaEnemy)
-                        {
-                            Unit close = u.Closest(map.Units);
-                            R.Move(R.DirectionTo(close));
-                        }
+                    }
+                    if (!FoundaEnemy)
+                    {
+                        Unit close = u.Closest(map.Units);
+                        R.Move(R.DirectionTo(close));
                     }
                     //This is in an attempt to try and fix the "bug" where they just stand still
                     if (R.Health < 101)
@@ -424,7 +424,9 @@ public class GameEngine : MonoBehaviour
     }
     public void load()
     {
+        if (!File.Exists("Save.dat")) return;
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveBinder();
         using (FileStream fs = new FileStream("Save.dat", FileMode.Open, FileAccess.Read, FileShare.None))
         {
             map = (Map)bf.Deserialize(fs);

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -48,10 +52,18 @@ public class GameEngineTests
     }
 
     [Fact]
-    public void UpdateMakesAdjacentEnemiesFightAndDrawsASkeletonOnTheFallen()
+    public void UpdateMovesAUnitWithNoEnemyInRangeOneStepAndMakesAdjacentEnemiesFight()
     {
-        MeleeUnit blue = new MeleeUnit(5, 5, 1, 20, 20) { Health = 20 };
-        MeleeUnit orange = new MeleeUnit(6, 5, 0, 20, 20);
+        Unit[] far = { new MeleeUnit(0, 0, 1, 20, 20), new RangedUnit(4, 0, 1, 20, 20), new lich(8, 0, 1, 20, 20), new Rogue(12, 0, 1, 20, 20), new MeleeUnit(19, 19, 0, 20, 20) };
+        (int, int)[] before = far.Select(u => (u.XPos, u.YPos)).ToArray();
+        Started(far).gameObject.SendMessage("Update");
+        for (int i = 0; i < far.Length; i++)
+        {
+            Assert.InRange(Math.Abs(far[i].XPos - before[i].Item1) + Math.Abs(far[i].YPos - before[i].Item2), 0, 2);
+        }
+
+        MeleeUnit blue = new MeleeUnit(0, 0, 1, 20, 20) { Health = 20 };
+        MeleeUnit orange = new MeleeUnit(1, 0, 0, 20, 20);
         GameEngine engine = Started(blue, orange);
         engine.gameObject.SendMessage("Update");
         Assert.Equal(80, orange.Health);
@@ -73,7 +85,7 @@ public class GameEngineTests
     }
 
     [Fact]
-    public void LoadBringsBackTheSavedUnits()
+    public void LoadBringsBackTheSavedUnitsAndRefusesAFileWithAnotherClass()
     {
         GameEngine engine = Started(new lich(2, 2, 1, 20, 20) { Health = 50 }, new Rogue(15, 15, 1, 20, 20));
         engine.save();
@@ -83,19 +95,33 @@ public class GameEngineTests
         List<Unit> units = ((Map)MapField.GetValue(engine)).Units;
         Assert.Equal(new[] { "lich 1 50 2 2", "Rogue 1 70 15 15" }, units.Select(u => $"{u.GetType().Name} {u.Faction} {u.Health} {u.XPos} {u.YPos}"));
         Assert.Equal(new[] { "a", "v" }, Children(engine).TakeLast(2).Select(c => c.gameObject.name));
+        using (FileStream fs = File.Create("Save.dat"))
+        {
+            new BinaryFormatter().Serialize(fs, new OtherMap());
+        }
+        Assert.Throws<SerializationException>(() => engine.load());
+        Assert.IsType<Map>(MapField.GetValue(engine));
     }
 
     [Fact]
     public void StopFreezesTheBattleAndStartResumesIt()
     {
-        MeleeUnit blue = new MeleeUnit(5, 5, 1, 20, 20);
-        MeleeUnit orange = new MeleeUnit(5, 6, 0, 20, 20);
+        MeleeUnit blue = new MeleeUnit(0, 0, 1, 20, 20);
+        MeleeUnit orange = new MeleeUnit(0, 1, 0, 20, 20);
         GameEngine engine = Started(blue, orange);
         engine.stop();
         engine.gameObject.SendMessage("Update");
-        Assert.Equal((5, 5, 100, 5, 6, 100), (blue.XPos, blue.YPos, blue.Health, orange.XPos, orange.YPos, orange.Health));
+        Assert.Equal((0, 0, 100, 0, 1, 100), (blue.XPos, blue.YPos, blue.Health, orange.XPos, orange.YPos, orange.Health));
         engine.start();
         engine.gameObject.SendMessage("Update");
         Assert.Equal(80, blue.Health);
+    }
+}
+
+[Serializable]
+public class OtherMap : Map
+{
+    public OtherMap() : base(20, 20, 0, 0)
+    {
     }
 }
