@@ -163,19 +163,19 @@ public class GameEngine : MonoBehaviour
                         int j = UnityEngine.Random.Range(0, 4);
                         if (j == 0)
                         {
-                            ((MeleeUnit)u).Move(Direction.North);
+                            M.Move(Direction.North);
                         }
                         if (j == 1)
                         {
-                            ((MeleeUnit)u).Move(Direction.East);
+                            M.Move(Direction.East);
                         }
                         if (j == 2)
                         {
-                            ((MeleeUnit)u).Move(Direction.South);
+                            M.Move(Direction.South);
                         }
                         if (j == 3)
                         {
-                            ((MeleeUnit)u).Move(Direction.West);
+                            M.Move(Direction.West);
                         }
                     }
                 }
@@ -215,19 +215,19 @@ public class GameEngine : MonoBehaviour
                         int j = UnityEngine.Random.Range(0, 4);
                         if (j == 0)
                         {
-                            ((RangedUnit)u).Move(Direction.North);
+                            R.Move(Direction.North);
                         }
                         if (j == 1)
                         {
-                            ((RangedUnit)u).Move(Direction.East);
+                            R.Move(Direction.East);
                         }
                         if (j == 2)
                         {
-                            ((RangedUnit)u).Move(Direction.South);
+                            R.Move(Direction.South);
                         }
                         if (j == 3)
                         {
-                            ((RangedUnit)u).Move(Direction.West);
+                            R.Move(Direction.West);
                         }
                     }
                 }
@@ -267,19 +267,19 @@ public class GameEngine : MonoBehaviour
                         int j = UnityEngine.Random.Range(0, 4);
                         if (j == 0)
                         {
-                            ((lich)u).Move(Direction.North);
+                            R.Move(Direction.North);
                         }
                         if (j == 1)
                         {
-                            ((lich)u).Move(Direction.East);
+                            R.Move(Direction.East);
                         }
                         if (j == 2)
                         {
-                            ((lich)u).Move(Direction.South);
+                            R.Move(Direction.South);
                         }
                         if (j == 3)
                         {
-                            ((lich)u).Move(Direction.West);
+                            R.Move(Direction.West);
                         }
                     }
                 }
@@ -319,19 +319,19 @@ public class GameEngine : MonoBehaviour
                         int j = UnityEngine.Random.Range(0, 4);
                         if (j == 0)
                         {
-                            ((Rogue)u).Move(Direction.North);
+                            R.Move(Direction.North);
                         }
                         if (j == 1)
                         {
-                            ((Rogue)u).Move(Direction.East);
+                            R.Move(Direction.East);
                         }
                         if (j == 2)
                         {
-                            ((Rogue)u).Move(Direction.South);
+                            R.Move(Direction.South);
                         }
                         if (j == 3)
                         {
-                            ((Rogue)u).Move(Direction.West);
+                            R.Move(Direction.West);
                         }
                     }
                 }
@@ -350,7 +350,7 @@ public class GameEngine : MonoBehaviour
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
 
-        var hit = Physics2D.Raycast((Vector2)ray.origin, (Vector2)ray.direction, Mathf.Infinity);
+        var hit = Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity);
         if(hit)
         {
             float p_x; float p_y;
